@@ -14,7 +14,6 @@ using DORDEBEX_DTO;
 using SqlSugar;
 using Newtonsoft.Json;
 using System.Data.Common;
-using Dm;
 using Magicodes.ExporterAndImporter.Excel;
 using Microsoft.AspNetCore.Http;
 using DORDEBEX_Model;

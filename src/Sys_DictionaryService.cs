@@ -5,8 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using Magicodes.IE.Excel;
-using Magicodes.IE.Core;
 using DORDEBEX_Core;
 using DORDEBEX_Model.Models;
 using DORDEBEX_ISystemService;
@@ -17,9 +15,7 @@ using DORDEBEX_Core.Enums;
 using DORDEBEX_Core.Helper;
 using DORDEBEX_Core.Caches;
 using DORDEBEX_DTO.System;
-using static DORDEBEX_Core.Helper.AttributeHelper;
 using DORDEBEX_Core.Utilities;
-using DORDEBEX_Core.DTOs;
 namespace ValvoTo
 {
     public class Sys_DictionaryService : ServiceBase<Sys_Dictionary, ISys_DictionaryRepository>, ISys_DictionaryService
