@@ -31,18 +31,22 @@ namespace DORDEBEX_Core.BaseServices
 
         public PropertyInfo[] TProperties => typeof(T).GetProperties();
 
+        /// <summary>
+        /// Why the posted main row can't be saved: it is empty, or names a field the entity lacks.
+        /// </summary>
+        private string ValidateMainData(SaveModel saveModel) =>
+            saveModel?.MainData == null || saveModel.MainData.Count == 0
+                ? "传参错误,参数不能为空"
+                : EntityProperties.ValidateDicInEntity(typeof(T), saveModel.MainData, true, TProperties);
+
         public virtual WebResponseContent AddData(SaveModel saveModel)
         {
             try
             {
-                if (saveModel == null || saveModel.MainData == null || saveModel.MainData.Count == 0)
+                string message = ValidateMainData(saveModel);
+                if (!string.IsNullOrEmpty(message))
                 {
-                    return WebResponseContent.Instance.Error("传参错误,参数不能为空");
-                }
-                string columns = EntityProperties.ValidateDicInEntity(typeof(T), saveModel.MainData, true, TProperties);
-                if (!string.IsNullOrEmpty(columns))
-                {
-                    return WebResponseContent.Instance.Error(columns);
+                    return WebResponseContent.Instance.Error(message);
                 }
                 PropertyInfo keyPro = EntityProperties.GetKeyProperty(typeof(T));
                 if (keyPro == null)
@@ -107,14 +111,10 @@ namespace DORDEBEX_Core.BaseServices
         {
             try
             {
-                if (saveModel == null || saveModel.MainData == null || saveModel.MainData.Count == 0)
+                string message = ValidateMainData(saveModel);
+                if (!string.IsNullOrEmpty(message))
                 {
-                    return WebResponseContent.Instance.Error("传参错误,参数不能为空");
-                }
-                string columns = EntityProperties.ValidateDicInEntity(typeof(T), saveModel.MainData, true, TProperties);
-                if (!string.IsNullOrEmpty(columns))
-                {
-                    return WebResponseContent.Instance.Error(columns);
+                    return WebResponseContent.Instance.Error(message);
                 }
                 PropertyInfo keyPro = EntityProperties.GetKeyProperty(typeof(T));
                 object keyValue = saveModel.MainData.FirstOrDefault(x => x.Key.Equals(keyPro?.Name, StringComparison.OrdinalIgnoreCase)).Value;
