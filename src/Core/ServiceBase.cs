@@ -122,9 +122,9 @@ namespace DORDEBEX_Core.BaseServices
                 {
                     return WebResponseContent.Instance.Error("请先设置主键");
                 }
-                ParameterExpression x = Expression.Parameter(typeof(T));
+                ParameterExpression row = Expression.Parameter(typeof(T));
                 object key = JsonConvert.DeserializeObject(keyValue.Serialize(), keyPro.PropertyType);
-                var byKey = Expression.Lambda<Func<T, bool>>(Expression.Equal(Expression.Property(x, keyPro), Expression.Constant(key)), x);
+                var byKey = Expression.Lambda<Func<T, bool>>(Expression.Equal(Expression.Property(row, keyPro), Expression.Constant(key)), row);
                 T entity = BaseDal.QueryFirst(byKey);
                 if (entity == null)
                 {
