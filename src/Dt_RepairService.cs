@@ -107,6 +107,13 @@ namespace ValvoTo
         {
             try {
                 List<Dt_Repair> repairs = BaseDal.QueryData(x => x.Current_PalletCode == barocde && x.Current_Static==11).ToList();
+                List<Sys_CreateTask> createTask = BaseDal._CreateTaskRepository.QueryData(x => x.Current_PalletCode == barocde).ToList();
+                // Nothing is changed unless a record waits at 11 and a task holds the station, so
+                // a second finish neither reduces the stock again nor leaves the pallet half done.
+                if (repairs.Count == 0 || createTask.Count == 0)
+                {
+                    return WebResponseContent.Instance.Error("检修回库失败！");
+                }
                 foreach (var barcodeMessage in repairs)
                 {
                     barcodeMessage.Current_begin = DateTime.Now;
@@ -130,10 +137,8 @@ namespace ValvoTo
                     }
                 }
 
-                List<Sys_CreateTask> createTask = BaseDal._CreateTaskRepository.QueryData(x => x.Current_PalletCode == barocde).ToList();
                 // All tasks for the pallet are deleted before the controller is notified; the
-                // station is then read from the first loaded task, so an empty list throws and
-                // ends in the generic error.
+                // station is then read from the first loaded task.
                 BaseDal._CreateTaskRepository.DeleteData(createTask);
                 HttpHelper.Post<WebResponseContent>(ToWcsWriteBrplc, createTask[0].CreateSta, "入库任务下发");
                 WebResponseContent barocdesss = WebResponseContent.Instance.OK();
@@ -153,7 +158,8 @@ namespace ValvoTo
                 // Only records still waiting at 10 can be returned unchecked; a pallet already
                 // scanned at 11 is refused.
                 List<Dt_Repair> repairs = BaseDal.QueryData(x => x.Current_PalletCode == barocde && x.Current_Static == 10 && x.Current_Static != 11).ToList();
-                if(repairs.Count==0)
+                List<Sys_CreateTask> createTask = BaseDal._CreateTaskRepository.QueryData(x => x.Current_PalletCode == barocde).ToList();
+                if(repairs.Count==0 || createTask.Count==0)
                 {
                     return WebResponseContent.Instance.Error("未检回库失败！");
                 }
@@ -167,7 +173,6 @@ namespace ValvoTo
                     barcodeMessage.Current_Static = 14;
                     BaseDal.UpdateData(barcodeMessage);
                 }
-                List<Sys_CreateTask> createTask = BaseDal._CreateTaskRepository.QueryData(x => x.Current_PalletCode == barocde).ToList();
                 BaseDal._CreateTaskRepository.DeleteData(createTask);
                 HttpHelper.Post<WebResponseContent>(ToWcsWriteBrplc, createTask[0].CreateSta, "入库任务下发");
                 WebResponseContent barocdesss = WebResponseContent.Instance.OK();

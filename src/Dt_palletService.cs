@@ -63,10 +63,8 @@ namespace ValvoTo
                     //为了保险，添加的时候清空主键,主键自动生成
                     if (keyInfo.PropertyType == typeof(Guid))
                     {
-                        // Adds a fresh Guid under the key name; Dictionary.Add throws if the
-                        // caller already sent that key, and the catch below turns that into an
-                        // error response.
-                        saveModel.MainData.Add(keyInfo.Name, Guid.NewGuid());
+                        // Sets a fresh Guid under the key name, replacing any key the caller sent.
+                        saveModel.MainData[keyInfo.Name] = Guid.NewGuid();
                     }
                     //如果主键类型为int类型,并且标识为自增，则清空
                     else if (keyInfo.PropertyType == typeof(int) || keyInfo.PropertyType == typeof(long))

@@ -41,10 +41,13 @@ namespace ValvoTo
             // The cache is keyed by DicNo, so the entry is dropped before the save. The next
             // GetVueDictionary call then rebuilds it from the table instead of serving the old
             // list. The entry is removed even if the save fails; the next read just rebuilds it
-            // unchanged.
+            // unchanged. It is dropped again after the save, since a read during the save may
+            // have cached the old list.
             _cacheService.Remove(dictionary.DicNo);
 
-            return base.AddData(saveModel);
+            WebResponseContent content = base.AddData(saveModel);
+            _cacheService.Remove(dictionary.DicNo);
+            return content;
         }
 
         public override WebResponseContent UpdateData(SaveModel saveModel)
@@ -52,9 +55,12 @@ namespace ValvoTo
             var dictionary = saveModel.MainData.DicToModel<Sys_Dictionary>();
             // Same rule as AddData: the stale list for this DicNo is removed first, because
             // GetVueDictionary only adds cache entries that are absent and never overwrites one.
+            // It is dropped again after the save as well.
             _cacheService.Remove(dictionary.DicNo);
            
-            return base.UpdateData(saveModel);
+            WebResponseContent content = base.UpdateData(saveModel);
+            _cacheService.Remove(dictionary.DicNo);
+            return content;
 
         }
 

@@ -195,11 +195,10 @@ namespace ValvoTo
                 var traycodeinfo = new List<Dt_traycodeinfo>();
                 foreach (var item in result.Data)
                 {
-                    // Each row is checked only against trays already in the database. Two rows
-                    // with the same code in one file both pass this check, and the rows are saved
-                    // together after the loop.
+                    // Each row is checked against trays already in the database and the rows
+                    // taken before it, since the rows are saved together after the loop.
                     var existing = Repository.QueryFirst(x => x.traycode_code == item.traycode_code);
-                    if (existing != null)
+                    if (existing != null || traycodeinfo.Any(x => x.traycode_code == item.traycode_code))
                     {
                         // Any failing row aborts the whole import before the save, so a file is
                         // either stored in full or not at all.

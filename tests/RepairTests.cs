@@ -60,21 +60,28 @@ namespace ValvoTo.Tests
             Assert.Equal((2, 97m), (stock.Wlstatus, stock.Materialweight));
             Assert.False(_app.Db(db => db.Set<Sys_CreateTask>().Any(x => x.Current_PalletCode == "PASS")));
             Assert.Contains("1030", _app.Stations);
+
+            Assert.False((bool)_app.Post("Dt_Repair/UpdateBarcoend?barocde=PASS&wcount=3&selectvalue=1")["Status"]);
+            Assert.Equal(97m, _app.Db(db => db.Set<Dt_StockInfo>().Single(x => x.PalletCode == "PASS").Materialweight));
         }
 
         [Fact]
-        public void UpdateBarcoend_AnyOtherVerdictIsAHalfRepairGradedFour_AndNoTaskEndsInTheError()
+        public void UpdateBarcoend_AnyOtherVerdictIsAHalfRepairGradedFour_AndNoTaskChangesNothing()
         {
             _app.Seed(Repair("HALF", 11), new Dt_StockInfo { PalletCode = "HALF", Wlstatus = 1, Materialweight = 10 });
 
             Assert.False((bool)_app.Post("Dt_Repair/UpdateBarcoend?barocde=HALF&wcount=0&selectvalue=2")["Status"]);
+            Assert.Equal((11, 1), (Stored("HALF").Single().Current_Static, _app.Db(db => db.Set<Dt_StockInfo>().Single(x => x.PalletCode == "HALF").Wlstatus)));
+
+            _app.Seed(new Sys_CreateTask { Current_PalletCode = "HALF", Current_Static = 11, CreateSta = "1034" });
+            Assert.True((bool)_app.Post("Dt_Repair/UpdateBarcoend?barocde=HALF&wcount=0&selectvalue=2")["Status"]);
 
             Assert.Equal("半检修", Stored("HALF").Single().Current_Outcome);
             Assert.Equal(4, _app.Db(db => db.Set<Dt_StockInfo>().Single(x => x.PalletCode == "HALF").Wlstatus));
         }
 
         [Fact]
-        public void UpdateBarcoendwj_ReturnsAWaitingPalletUnchecked_AndRefusesWhenNoneWaits()
+        public void UpdateBarcoendwj_ReturnsAWaitingPalletUnchecked_AndRefusesWhenNoneWaitsOrNoTaskIsThere()
         {
             _app.Seed(Repair("BACK", 10, count: 8), new Sys_CreateTask { Current_PalletCode = "BACK", Current_Static = 10, CreateSta = "1040" });
 
@@ -87,6 +94,10 @@ namespace ValvoTo.Tests
 
             var again = _app.Post("Dt_Repair/UpdateBarcoendwj?barocde=BACK");
             Assert.Equal((false, "未检回库失败！"), ((bool)again["Status"], (string)again["Message"]));
+
+            _app.Seed(Repair("LONE", 10));
+            Assert.False((bool)_app.Post("Dt_Repair/UpdateBarcoendwj?barocde=LONE")["Status"]);
+            Assert.Equal(10, Stored("LONE").Single().Current_Static);
         }
 
         [Fact]
