@@ -86,9 +86,8 @@ namespace ValvoTo
                 }
                 if (keyPro.PropertyType == typeof(Guid))
                 {
-                    // A Guid key is generated here. If the caller already sent that key, Add
-                    // throws, and the error comes back through the catch.
-                    saveModel.MainData.Add(keyPro.Name, Guid.NewGuid());
+                    // A Guid key is generated here, replacing any key the caller sent.
+                    saveModel.MainData[keyPro.Name] = Guid.NewGuid();
                 }
                 else if (keyPro.PropertyType == typeof(int) || keyPro.PropertyType == typeof(long))
                 {

@@ -55,7 +55,7 @@ namespace DORDEBEX_Core.BaseServices
                 }
                 if (keyPro.PropertyType == typeof(Guid))
                 {
-                    saveModel.MainData.Add(keyPro.Name, Guid.NewGuid());
+                    saveModel.MainData[keyPro.Name] = Guid.NewGuid();
                 }
                 else if (keyPro.PropertyType == typeof(int) || keyPro.PropertyType == typeof(long))
                 {
