@@ -52,10 +52,10 @@ namespace ValvoTo
             List<Dt_Repair> repairs = BaseDal.QueryData(x => x.Current_PalletCode == barocde && (x.Current_Static == 10 || x.Current_Static == 11)).ToList();
             //获取对应单子的来源站台别名
             foreach (var barcodeMessage in repairs) {
-                string numberLater = barcodeMessage.CreateSta;
+                string stationCode = barcodeMessage.CreateSta;
                 // Replaces the station code with a display label in the returned objects only;
                 // codes not listed keep their raw value.
-                switch (numberLater) {
+                switch (stationCode) {
                     case "1010":barcodeMessage.CreateSta = "1号站台";break;
                     case "1014":barcodeMessage.CreateSta = "2号站台";break;
                     case "1020":barcodeMessage.CreateSta = "3号站台";break;
@@ -66,14 +66,13 @@ namespace ValvoTo
                     case "1044":barcodeMessage.CreateSta = "8号站台";break;
                 }
             }
-            int number = _UserRepository.GetDeptId(App.User.UserName);
+            int deptId = _UserRepository.GetDeptId(App.User.UserName);
             // A department id of 0 marks a worker, who sees only the records they created.
-            if (number == 0)
+            if (deptId == 0)
             {
                 repairs = repairs.Where(x => x.Creater == App.User.UserName).ToList();
             }
-            WebResponseContent barocdesss = WebResponseContent.Instance.OK(null, repairs);
-            return barocdesss;
+            return WebResponseContent.Instance.OK(null, repairs);
         }
         /// <summary>
         /// 根据托盘路载开始扫描
@@ -98,9 +97,7 @@ namespace ValvoTo
                 BaseDal._CreateTaskRepository.UpdateData(createTask_);
             }
 
-            WebResponseContent barocdesss = WebResponseContent.Instance.OK();
-
-            return barocdesss;
+            return WebResponseContent.Instance.OK();
         }
 
         public WebResponseContent UpdateBarcoend(string barocde, int wcount, int selectvalue)
@@ -127,13 +124,13 @@ namespace ValvoTo
                 if (wcount >=0)
                 {
                     List<Dt_StockInfo> stockInfos = BaseDal._stockInfoRepository.QueryData(x => x.PalletCode == barocde).ToList();
-                    foreach (var barcodeMessage in stockInfos)
+                    foreach (var stockInfo in stockInfos)
                     {
                         // Grade 2 goes with a pass and 4 with a half repair, matching the verdict
                         // set above.
-                        barcodeMessage.Wlstatus = selectvalue == 1 ? 2 : 4;
-                        barcodeMessage.Materialweight = barcodeMessage.Materialweight - wcount;
-                        BaseDal._stockInfoRepository.UpdateData(barcodeMessage);
+                        stockInfo.Wlstatus = selectvalue == 1 ? 2 : 4;
+                        stockInfo.Materialweight = stockInfo.Materialweight - wcount;
+                        BaseDal._stockInfoRepository.UpdateData(stockInfo);
                     }
                 }
 
@@ -141,9 +138,7 @@ namespace ValvoTo
                 // station is then read from the first loaded task.
                 BaseDal._CreateTaskRepository.DeleteData(createTask);
                 HttpHelper.Post<WebResponseContent>(ToWcsWriteBrplc, createTask[0].CreateSta, "入库任务下发");
-                WebResponseContent barocdesss = WebResponseContent.Instance.OK();
-
-                return barocdesss;
+                return WebResponseContent.Instance.OK();
             }
             catch (Exception) {
                 return WebResponseContent.Instance.Error();
@@ -175,9 +170,7 @@ namespace ValvoTo
                 }
                 BaseDal._CreateTaskRepository.DeleteData(createTask);
                 HttpHelper.Post<WebResponseContent>(ToWcsWriteBrplc, createTask[0].CreateSta, "入库任务下发");
-                WebResponseContent barocdesss = WebResponseContent.Instance.OK();
-
-                return barocdesss;
+                return WebResponseContent.Instance.OK();
             }
             catch (Exception ex)
             {
@@ -191,8 +184,8 @@ namespace ValvoTo
 
             string where = options.ValidatePageOptions(TProperties);
             //判断是不是worker
-            int number = _UserRepository.GetDeptId(App.User.UserName);
-            if (number == 0)
+            int deptId = _UserRepository.GetDeptId(App.User.UserName);
+            if (deptId == 0)
             {
                 // Single quotes are doubled because the user name is placed inside a SQL string
                 // literal.
