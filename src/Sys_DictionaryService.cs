@@ -105,9 +105,9 @@ namespace ValvoTo
                     // appears only once.
                     if (!string.IsNullOrEmpty(sys_Dictionary.Sql))
                     {
-                        var @as = vueDics.FirstOrDefault(x => x.DicNo == sys_Dictionary.DicNo);
-                        if (@as is not null)
-                            vueDics.Remove(@as);
+                        var tableDic = vueDics.FirstOrDefault(x => x.DicNo == sys_Dictionary.DicNo);
+                        if (tableDic is not null)
+                            vueDics.Remove(tableDic);
                         // The query runs with no parameters, so the stored SQL must be complete as
                         // written.
                         vueDics.Add(new VueDictionaryDTO
@@ -139,40 +139,32 @@ namespace ValvoTo
             //为了兼容，会拼接多个数据字典，但是又写死了部分数据字典，这种情况
             try
             {
-                // keys is a copy; removing names from it leaves dicNos and the result untouched.
-                List<string> keys = dicNos.ToList();
                 if (dicNos.Where(x => !cacheDicNos.Contains(x)).Count() > 0)
                 {
                     //默认会拼接的数据字典
                     var key = AppSettings.Configuration["dics"];
                     if (!string.IsNullOrEmpty(key))
                     {
-                        List<string> Add = new();
                         // The names are split on commas but not trimmed here. With "inboundState,
                         // createType" the second piece is " createType". It is trimmed for the
                         // lookup below but not for the cache check and key.
                         List<string> dics = key.Split(",").ToList();
                         foreach (var dic in dics)
                         {
-                            keys.Remove(dic);
-                            Add.Add(dic);
-                        }
-                        foreach (var dic in Add)
-                        {
                             // Names that match no built-in case come back as null and are skipped.
                             // An empty piece from a trailing comma does the same.
-                            var @as = GetVueDictionary(dic.Trim());
-                            if (@as is not null)
+                            var enumDic = GetVueDictionary(dic.Trim());
+                            if (enumDic is not null)
                             {
                                 // A name that is both requested and stored in the dictionary table
                                 // can appear twice in the result: once from the table and once
                                 // from here.
-                                list.Add(@as);
+                                list.Add(enumDic);
                                 // As above, only a missing key is cached. The enum lists never
                                 // change at run time, so a cached copy stays valid.
                                 if (!_cacheService.Exists(dic))
                                 {
-                                    _cacheService.Add(dic, @as.Serialize(), -1);
+                                    _cacheService.Add(dic, enumDic.Serialize(), -1);
                                 }
                             }
                         }
