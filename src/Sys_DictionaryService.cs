@@ -196,11 +196,9 @@ namespace ValvoTo
                     // "Done" gives { key = "2", value = "Done" }.
                     case "inboundState":
                         var states = new List<object>();
-                        var enm = typeof(InboundStatusEnum);
                         // Values are cast to int, so the key is the number, not the member name.
                         // The front end therefore has to store and compare the numeric codes.
                         var values = ((InboundStatusEnum[])Enum.GetValues(typeof(InboundStatusEnum))).Cast<int>().ToList();
-                        int index = 0;
                         foreach (var item in values)
                         {
                             // The field is looked up by the name that ToString gives for the
@@ -218,16 +216,13 @@ namespace ValvoTo
                             {
                                 states.Add(new { key = item.ToString(), value = item.ToString() });
                             }
-                            index++;
                         };
                         // Config is always empty for built-in lists.
                         value = new VueDictionaryDTO { DicNo = key, Config = "", Data = states };
                         break;
                     case "outboundStatusEnum":
                         var outbound = new List<object>();
-                        var outboundEnm = typeof(OutboundStatusEnum);
                         var outboundValues = ((OutboundStatusEnum[])Enum.GetValues(typeof(OutboundStatusEnum))).Cast<int>().ToList();
-                        int outboundIndex = 0;
                         foreach (var item in outboundValues)
                         {
                             var memInfo = typeof(OutboundStatusEnum).GetField(((OutboundStatusEnum)item).ToString());
@@ -240,15 +235,12 @@ namespace ValvoTo
                             {
                                 outbound.Add(new { key = item.ToString(), value = item.ToString() });
                             }
-                            outboundIndex++;
                         };
                         value = new VueDictionaryDTO { DicNo = key, Config = "", Data = outbound };
                         break;
                     case "outOrderType":
                         var outOrderType = new List<object>();
-                        var outOrderTypeEnm = typeof(OutOrderTypeEnum);
                         var outOrderTypeValues = ((OutOrderTypeEnum[])Enum.GetValues(typeof(OutOrderTypeEnum))).Cast<int>().ToList();
-                        int outOrderTypeIndex = 0;
                         foreach (var item in outOrderTypeValues)
                         {
                             var memInfo = typeof(OutOrderTypeEnum).GetField(((OutOrderTypeEnum)item).ToString());
@@ -261,15 +253,12 @@ namespace ValvoTo
                             {
                                 outOrderType.Add(new { key = item.ToString(), value = item.ToString() });
                             }
-                            outOrderTypeIndex++;
                         };
                         value = new VueDictionaryDTO { DicNo = key, Config = "", Data = outOrderType };
                         break;
                     case "inOrderType":
                         var inOrderType = new List<object>();
-                        var inOrderTypeEnm = typeof(InOrderTypeEnum);
                         var inOrderTypeValues = ((InOrderTypeEnum[])Enum.GetValues(typeof(InOrderTypeEnum))).Cast<int>().ToList();
-                        int inOrderTypeIndex = 0;
                         foreach (var item in inOrderTypeValues)
                         {
                             var memInfo = typeof(InOrderTypeEnum).GetField(((InOrderTypeEnum)item).ToString());
@@ -282,15 +271,12 @@ namespace ValvoTo
                             {
                                 inOrderType.Add(new { key = item.ToString(), value = item.ToString() });
                             }
-                            inOrderTypeIndex++;
                         };
                         value = new VueDictionaryDTO { DicNo = key, Config = "", Data = inOrderType };
                         break;
                     case "taskTypeEnum":
                         var taskType = new List<object>();
-                        var taskTypeEnm = typeof(TaskTypeEnum);
                         var taskTypeValues = ((TaskTypeEnum[])Enum.GetValues(typeof(TaskTypeEnum))).Cast<int>().ToList();
-                        int taskTypeIndex = 0;
                         foreach (var item in taskTypeValues)
                         {
                             var memInfo = typeof(TaskTypeEnum).GetField(((TaskTypeEnum)item).ToString());
@@ -303,7 +289,6 @@ namespace ValvoTo
                             {
                                 taskType.Add(new { key = item.ToString(), value = item.ToString() });
                             }
-                            taskTypeIndex++;
                         };
                         value = new VueDictionaryDTO { DicNo = key, Config = "", Data = taskType };
                         break;
@@ -312,9 +297,7 @@ namespace ValvoTo
                     // the front end sees each of them.
                     case "taskStatusEnum":
                         var taskStatus = new List<object>();
-                        var inTaskStatusEnm = typeof(InTaskStatusEnum);
                         var inTaskStatusValues = ((InTaskStatusEnum[])Enum.GetValues(typeof(InTaskStatusEnum))).Cast<int>().ToList();
-                        int taskStatusIndex = 0;
                         foreach (var item in inTaskStatusValues)
                         {
                             var memInfo = typeof(InTaskStatusEnum).GetField(((InTaskStatusEnum)item).ToString());
@@ -327,11 +310,9 @@ namespace ValvoTo
                             {
                                 taskStatus.Add(new { key = item.ToString(), value = item.ToString() });
                             }
-                            taskStatusIndex++;
                         };
                         // The out-task values are appended to the same taskStatus list after the
                         // in-task values, not kept in a list of their own.
-                        var outTaskStatusEnm = typeof(OutTaskStatusEnum);
                         var outTaskStatusValues = ((OutTaskStatusEnum[])Enum.GetValues(typeof(OutTaskStatusEnum))).Cast<int>().ToList();
 
                         foreach (var item in outTaskStatusValues)
@@ -346,13 +327,10 @@ namespace ValvoTo
                             {
                                 taskStatus.Add(new { key = item.ToString(), value = item.ToString() });
                             }
-                            taskStatusIndex++;
                         };
                         // AGV task statuses are appended last. A value shared with an earlier enum
                         // therefore appears again with this enum's label.
-                        var inAGVTaskEnm = typeof(AGVTaskStatusEnum);
                         var inAGVTaskValues = ((AGVTaskStatusEnum[])Enum.GetValues(typeof(AGVTaskStatusEnum))).Cast<int>().ToList();
-                        int inAGVTaskValuesIndex = 0;
                         foreach (var item in inAGVTaskValues)
                         {
                             var memInfo = typeof(AGVTaskStatusEnum).GetField(((AGVTaskStatusEnum)item).ToString());
@@ -365,7 +343,6 @@ namespace ValvoTo
                             {
                                 taskStatus.Add(new { key = item.ToString(), value = item.ToString() });
                             }
-                            inAGVTaskValuesIndex++;
                         };
                         value = new VueDictionaryDTO { DicNo = key, Config = "", Data = taskStatus };
                         break;
@@ -373,9 +350,7 @@ namespace ValvoTo
                     // "dics" entry must use this exact spelling to match.
                     case "stockStatusEmun":
                         var emun = new List<object>();
-                        var stockStatusEmunEnm = typeof(StockStatusEmun);
                         var stockStatusEmunValues = ((StockStatusEmun[])Enum.GetValues(typeof(StockStatusEmun))).Cast<int>().ToList();
-                        int stockStatusEmunIndex = 0;
                         foreach (var item in stockStatusEmunValues)
                         {
                             var memInfo = typeof(StockStatusEmun).GetField(((StockStatusEmun)item).ToString());
@@ -388,15 +363,12 @@ namespace ValvoTo
                             {
                                 emun.Add(new { key = item.ToString(), value = item.ToString() });
                             }
-                            stockStatusEmunIndex++;
                         };
                         value = new VueDictionaryDTO { DicNo = key, Config = "", Data = emun };
                         break;
                     case "stockChangeType":
                         var changeType = new List<object>();
-                        var stockChangeTypeEnm = typeof(StockChangeType);
                         var stockChangeTypeValues = ((StockChangeType[])Enum.GetValues(typeof(StockChangeType))).Cast<int>().ToList();
-                        int stockChangeTypeIndex = 0;
                         foreach (var item in stockChangeTypeValues)
                         {
                             var memInfo = typeof(StockChangeType).GetField(((StockChangeType)item).ToString());
@@ -409,15 +381,12 @@ namespace ValvoTo
                             {
                                 changeType.Add(new { key = item.ToString(), value = item.ToString() });
                             }
-                            stockChangeTypeIndex++;
                         };
                         value = new VueDictionaryDTO { DicNo = key, Config = "", Data = changeType };
                         break;
                     case "createType":
                         var createType = new List<object>();
-                        var createTypeEnm = typeof(CreateType);
                         var createTypeValues = ((CreateType[])Enum.GetValues(typeof(CreateType))).Cast<int>().ToList();
-                        int createTypeIndex = 0;
                         foreach (var item in createTypeValues)
                         {
                             var memInfo = typeof(CreateType).GetField(((CreateType)item).ToString());
@@ -430,15 +399,12 @@ namespace ValvoTo
                             {
                                 createType.Add(new { key = item.ToString(), value = item.ToString() });
                             }
-                            createTypeIndex++;
                         };
                         value = new VueDictionaryDTO { DicNo = key, Config = "", Data = createType };
                         break;
                     case "enableEnum":
                         var enableEnums = new List<object>();
-                        var enableEnumsEnm = typeof(EnableEnum);
                         var enableEnumsValues = ((EnableEnum[])Enum.GetValues(typeof(EnableEnum))).Cast<int>().ToList();
-                        int enableEnumsIndex = 0;
                         foreach (var item in enableEnumsValues)
                         {
                             var memInfo = typeof(EnableEnum).GetField(((EnableEnum)item).ToString());
@@ -451,15 +417,12 @@ namespace ValvoTo
                             {
                                 enableEnums.Add(new { key = item.ToString(), value = item.ToString() });
                             }
-                            enableEnumsIndex++;
                         };
                         value = new VueDictionaryDTO { DicNo = key, Config = "", Data = enableEnums };
                         break;
                     case "enableStatusEnum":
                         var enableStatusEnum = new List<object>();
-                        var enableStatusEnumEnm = typeof(EnableStatusEnum);
                         var enableStatusEnumValues = ((EnableStatusEnum[])Enum.GetValues(typeof(EnableStatusEnum))).Cast<int>().ToList();
-                        int enableStatusEnumIndex = 0;
                         foreach (var item in enableStatusEnumValues)
                         {
                             var memInfo = typeof(EnableStatusEnum).GetField(((EnableStatusEnum)item).ToString());
@@ -472,15 +435,12 @@ namespace ValvoTo
                             {
                                 enableStatusEnum.Add(new { key = item.ToString(), value = item.ToString() });
                             }
-                            enableStatusEnumIndex++;
                         };
                         value = new VueDictionaryDTO { DicNo = key, Config = "", Data = enableStatusEnum };
                         break;
                     case "locationStatusEnum":
                         var locationStatusEnum = new List<object>();
-                        var locationStatusEnumEnm = typeof(LocationStatusEnum);
                         var locationStatusEnumValues = ((LocationStatusEnum[])Enum.GetValues(typeof(LocationStatusEnum))).Cast<int>().ToList();
-                        int locationStatusEnumIndex = 0;
                         foreach (var item in locationStatusEnumValues)
                         {
                             var memInfo = typeof(LocationStatusEnum).GetField(((LocationStatusEnum)item).ToString());
@@ -493,15 +453,12 @@ namespace ValvoTo
                             {
                                 locationStatusEnum.Add(new { key = item.ToString(), value = item.ToString() });
                             }
-                            locationStatusEnumIndex++;
                         };
                         value = new VueDictionaryDTO { DicNo = key, Config = "", Data = locationStatusEnum };
                         break;
                     case "locationTypeEnum":
                         var locationType = new List<object>();
-                        var locationTypeEnm = typeof(LocationTypeEnum);
                         var locationTypeValues = ((LocationTypeEnum[])Enum.GetValues(typeof(LocationTypeEnum))).Cast<int>().ToList();
-                        int locationTypeIndex = 0;
                         foreach (var item in locationTypeValues)
                         {
                             var memInfo = typeof(LocationTypeEnum).GetField(((LocationTypeEnum)item).ToString());
@@ -514,15 +471,12 @@ namespace ValvoTo
                             {
                                 locationType.Add(new { key = item.ToString(), value = item.ToString() });
                             }
-                            locationTypeIndex++;
                         };
                         value = new VueDictionaryDTO { DicNo = key, Config = "", Data = locationType };
                         break;
                     case "orderDetailStatusEnum":
                         var orderDetailStatus = new List<object>();
-                        var orderDetailStatusEnm = typeof(OrderDetailStatusEnum);
                         var orderDetailStatusValues = ((OrderDetailStatusEnum[])Enum.GetValues(typeof(OrderDetailStatusEnum))).Cast<int>().ToList();
-                        int orderDetailStatusIndex = 0;
                         foreach (var item in orderDetailStatusValues)
                         {
                             var memInfo = typeof(OrderDetailStatusEnum).GetField(((OrderDetailStatusEnum)item).ToString());
@@ -535,15 +489,12 @@ namespace ValvoTo
                             {
                                 orderDetailStatus.Add(new { key = item.ToString(), value = item.ToString() });
                             }
-                            orderDetailStatusIndex++;
                         };
                         value = new VueDictionaryDTO { DicNo = key, Config = "", Data = orderDetailStatus };
                         break;
                     case "outStockStatus":
                         var outStockStatus = new List<object>();
-                        var outStockStatusEnm = typeof(OutStockStatus);
                         var outStockStatusValues = ((OutStockStatus[])Enum.GetValues(typeof(OutStockStatus))).Cast<int>().ToList();
-                        int outStockStatusIndex = 0;
                         foreach (var item in outStockStatusValues)
                         {
                             var memInfo = typeof(OutStockStatus).GetField(((OutStockStatus)item).ToString());
@@ -556,7 +507,6 @@ namespace ValvoTo
                             {
                                 outStockStatus.Add(new { key = item.ToString(), value = item.ToString() });
                             }
-                            outStockStatusIndex++;
                         };
                         value = new VueDictionaryDTO { DicNo = key, Config = "", Data = outStockStatus };
                         break;
@@ -565,9 +515,7 @@ namespace ValvoTo
                     // return null.
                     case "InventoryMaterialType":
                         var inventoryMaterialType = new List<object>();
-                        var inventoryMaterialTypeEnm = typeof(InventoryMaterialType);
                         var inventoryMaterialTypeValues = ((InventoryMaterialType[])Enum.GetValues(typeof(InventoryMaterialType))).Cast<int>().ToList();
-                        int inventoryMaterialTypeIndex = 0;
                         foreach (var item in inventoryMaterialTypeValues)
                         {
                             var memInfo = typeof(InventoryMaterialType).GetField(((InventoryMaterialType)item).ToString());
@@ -580,7 +528,6 @@ namespace ValvoTo
                             {
                                 inventoryMaterialType.Add(new { key = item.ToString(), value = item.ToString() });
                             }
-                            inventoryMaterialTypeIndex++;
                         };
                         value = new VueDictionaryDTO { DicNo = key, Config = "", Data = inventoryMaterialType };
                         break;
@@ -588,9 +535,7 @@ namespace ValvoTo
                     // "InventoryMaterialStatus" matches.
                     case "InventoryMaterialStatus":
                         var inventoryMaterialStatus = new List<object>();
-                        var inventoryMaterialStatusEnm = typeof(InventoryMaterialStatus);
                         var inventoryMaterialStatusValues = ((InventoryMaterialStatus[])Enum.GetValues(typeof(InventoryMaterialStatus))).Cast<int>().ToList();
-                        int inventoryMaterialStatusIndex = 0;
                         foreach (var item in inventoryMaterialStatusValues)
                         {
                             var memInfo = typeof(InventoryMaterialStatus).GetField(((InventoryMaterialStatus)item).ToString());
@@ -603,7 +548,6 @@ namespace ValvoTo
                             {
                                 inventoryMaterialStatus.Add(new { key = item.ToString(), value = item.ToString() });
                             }
-                            inventoryMaterialStatusIndex++;
                         };
                         value = new VueDictionaryDTO { DicNo = key, Config = "", Data = inventoryMaterialStatus };
                         break;
