@@ -219,15 +219,15 @@ namespace ValvoTo
             var dates = Enumerable.Range(0, 7)
                 .Select(offset => today.AddDays(-offset));
 
-            var data2 = BaseDal.QueryData(x => x.CreateDate >= startDate && x.CreateDate < today.AddDays(1)).ToList();
+            var repairs = BaseDal.QueryData(x => x.CreateDate >= startDate && x.CreateDate < today.AddDays(1)).ToList();
 
             var result = dates.Reverse().Select(date => new {
                 Date = date.ToString("MM-dd"),
-                Count = data2.Count(x => x.CreateDate >= date
+                Count = repairs.Count(x => x.CreateDate >= date
                                         && x.CreateDate < date.AddDays(1)
                                         && x.Current_Static == 14
                                         && x.Current_Outcome == "合格"),
-                TotalAdjustment = data2.Where(x => x.CreateDate >= date
+                TotalAdjustment = repairs.Where(x => x.CreateDate >= date
                                                 && x.CreateDate < date.AddDays(1)
                                                 && x.Current_Static == 14
                                                 && x.Current_Outcome == "合格")

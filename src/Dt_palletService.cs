@@ -30,8 +30,8 @@ namespace ValvoTo
         {
             // Projects to name and number pairs and removes duplicates so the cache list holds
             // each pair once.
-            var ListDt_palletSelect = BaseDal.QueryData().Select(x => new { x.palletname, x.palletnumber }).Distinct().ToList();
-            return WebResponseContent.Instance.OK(null, ListDt_palletSelect);
+            var pallets = BaseDal.QueryData().Select(x => new { x.palletname, x.palletnumber }).Distinct().ToList();
+            return WebResponseContent.Instance.OK(null, pallets);
         }
 
         /// <summary>
